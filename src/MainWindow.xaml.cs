@@ -174,7 +174,7 @@ namespace EmergencyNotificationSender {
         /// <param name="sender">送信者</param>
         /// <param name="e">イベント引数</param>
         private void buttonReceive_Click(object sender, RoutedEventArgs e) {
-            if (receiver_.IsRunning) {
+            if (receiver_.IsRunning == false) {
                 receiver_.Start(Settings.Default.Port);
             } else {
                 receiver_.Stop();

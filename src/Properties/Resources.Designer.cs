@@ -176,6 +176,15 @@ namespace EmergencyNotificationSender.Properties {
         }
         
         /// <summary>
+        ///   Receiver に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string TitleReceiveButton {
+            get {
+                return ResourceManager.GetString("TitleReceiveButton", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Register image に類似しているローカライズされた文字列を検索します。
         /// </summary>
         public static string TitleRegistButton {
