@@ -158,12 +158,10 @@ namespace EmergencyNotificationSender {
                     Settings.Default.Save();
                     labelPort.Content = Properties.Resources.TitlePortLabel + port;
                     // Alerting cannot reach this point, because buttonPort is disabled in that
-                    // mode.
-                    if (mode_ == Mode.Registered) {
-                        // 送信機の再起動
-                        sender_.Stop();
-                        sender_.Start(port);
-                    }
+                    // mode, so the sender restarts on the new port in every mode that gets here.
+                    // 送信機の再起動
+                    sender_.Stop();
+                    sender_.Start(port);
                 }
             }
         }
@@ -244,6 +242,7 @@ namespace EmergencyNotificationSender {
                 Title = Properties.Resources.WindowTitleIdle;
                 Background = new SolidColorBrush(Colors.White);
                 buttonSend.Content = Properties.Resources.TitleSendButton;
+                buttonSend.IsEnabled = true;
                 buttonPort.IsEnabled = true;
                 buttonRegister.IsEnabled = true;
             }
