@@ -34,7 +34,7 @@ namespace EmergencyNotification.Tests {
         }
 
         [Fact]
-        public void ReceiverGetsLargeImageWholeAndClearsItAfterStop() {
+        public void ReceiverGetsLargeImageWholeAndClearsItAfterEndNotice() {
             int port = FreePort();
             byte[] image = new byte[200 * 1024];
             new Random(1).NextBytes(image);
