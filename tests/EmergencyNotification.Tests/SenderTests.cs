@@ -33,6 +33,9 @@ namespace EmergencyNotification.Tests {
             return true;
         }
 
+        /// <summary>
+        /// 大きな画像が全部そろって届き、警報終了で消える
+        /// </summary>
         [Fact]
         public void ReceiverGetsLargeImageWholeAndClearsItAfterEndNotice() {
             int port = FreePort();
@@ -55,6 +58,9 @@ namespace EmergencyNotification.Tests {
             }
         }
 
+        /// <summary>
+        /// 0 と他のプログラムが占有するポートは使えず、空きポートと受信機のポートは使える
+        /// </summary>
         [Fact]
         public void CheckPortRefusesZeroAndHeldPortsAndAcceptsFreeAndReceiverPorts() {
             Assert.False(Sender.CheckPort(0));
@@ -72,6 +78,9 @@ namespace EmergencyNotification.Tests {
             }
         }
 
+        /// <summary>
+        /// 送信失敗でエラーが一度だけ通知され、次の警報は届く
+        /// </summary>
         [Fact]
         public void FailedSendRaisesTaskErrorOnceAndNextAlertStillArrives() {
             int port = FreePort();
